@@ -1,27 +1,67 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>A fresh start of the game's world: no objects, an empty data folder, no internet.</summary>
-public static class Fresh
+/// <summary>The game started as the host starts it, with game time stepped by the test.</summary>
+public static class Game
 {
-    public static string Start()
+    /// <summary>A first start: an empty data folder, no internet; the Loading scene opens the main menu.</summary>
+    public static string Start(int seed = 1)
     {
-        Engine.Clear(false);
         string data = Path.Combine(Path.GetTempPath(), "ludo-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA", data);
         Environment.SetEnvironmentVariable("OFFLINE", "1");
-        Environment.SetEnvironmentVariable("SCREEN", null);
-        PlayerPrefs.Reload();
+        Restart();
+        UnityEngine.Random.InitState(seed);
         return data;
     }
 
-    /// <summary>Runs frames of game time.</summary>
+    /// <summary>Quits and starts again with the same data folder.</summary>
+    public static void Restart()
+    {
+        Engine.Clear(false);
+        PlayerPrefs.Reload();
+        Scenes.Register();
+        SceneManager.LoadSceneNow("Loading");
+        Run(0.2f);
+    }
+
     public static void Run(float seconds, float step = 0.05f)
     {
         for (float t = 0; t < seconds; t += step) Engine.Frame(step);
+    }
+
+    /// <summary>A typed command of the host, then a frame.</summary>
+    public static void Do(string command)
+    {
+        Program.Run(command);
+        Engine.Frame(0.05f);
+    }
+
+    public static T Find<T>(string path) where T : Component { return Engine.FindPath(path)?.GetComponent<T>(); }
+
+    /// <summary>Plays what a person would: rolls when the dice can be rolled, else taps a token that can move.</summary>
+    public static void PlayOneStep(int tokenChoice = 0)
+    {
+        Button dice = Find<Button>("Dice");
+        if (dice != null && dice.interactable) { Do("click Dice"); return; }
+        GameController game = GameController._obj;
+        if (game != null)
+        {
+            var tappable = game.PLAYERS[game.TurnNumber].GetComponentsInChildren<CircleCollider2D>().Where(c => c.enabled).ToList();
+            if (tappable.Count > 0)
+            {
+                CircleCollider2D token = tappable[Math.Min(tokenChoice, tappable.Count - 1)];
+                Do("click " + token.transform.parent.name + "/" + token.name);
+                return;
+            }
+        }
+        Run(0.1f);
     }
 }

@@ -119,13 +119,23 @@ namespace UnityEngine
         /// <summary>The active object at a path of names ("Canvas/Panel/Button"), or null.</summary>
         public static GameObject FindPath(string path) { return Find(path); }
 
+        public static bool IsPersistent(GameObject go) { return go.transform.root.gameObject.dontDestroyOnLoad; }
+
         public static IEnumerable<GameObject> Roots
         {
             get { return objects.Where(o => !o.destroyed && !o.isAsset && o.transform.parent == null).ToList(); }
         }
 
         // ---------- messages ----------
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
         static MethodInfo FindMethod(Type type, string name)
+        {
+            if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
+            return methods[(type, name)] = LookUp(type, name);
+        }
+
+        static MethodInfo LookUp(Type type, string name)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
