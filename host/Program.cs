@@ -42,7 +42,7 @@ public static class Program
                 if (Console.IsInputRedirected && command.Trim().Length > 0) Console.WriteLine("> " + command);
                 double wait = Run(command.Trim());
                 if (wait < 0) break;
-                resumeAt = now + wait;
+                resumeAt = now + Math.Max(wait, 3 * FrameTime);
             }
             Engine.Frame((float)Math.Min(0.1, now - last));
             last = now;

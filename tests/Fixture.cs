@@ -12,8 +12,14 @@ using Xunit;
 public static class Game
 {
     /// <summary>A first start: an empty data folder, no internet; the Loading scene opens the main menu.</summary>
+    static StringWriter errors = new StringWriter();
+
+    /// <summary>What the game's code threw since the start (Unity logs it and goes on).</summary>
+    public static string Errors { get { return errors.ToString(); } }
+
     public static string Start(int seed = 1)
     {
+        Console.SetError(errors = new StringWriter());
         string data = Path.Combine(Path.GetTempPath(), "ludo-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA", data);
         Environment.SetEnvironmentVariable("OFFLINE", "1");
@@ -37,11 +43,11 @@ public static class Game
         for (float t = 0; t < seconds; t += step) Engine.Frame(step);
     }
 
-    /// <summary>A typed command of the host, then a frame.</summary>
+    /// <summary>A typed command of the host, then the frames the host runs before the next one.</summary>
     public static void Do(string command)
     {
         Program.Run(command);
-        Engine.Frame(0.05f);
+        Run(0.1f);
     }
 
     public static T Find<T>(string path) where T : Component { return Engine.FindPath(path)?.GetComponent<T>(); }
