@@ -158,6 +158,8 @@ public static class Program
         if (button != null && button.interactable) line.Append(" (button)");
         Collider2D collider = go.GetComponent<Collider2D>();
         if (collider != null && collider.enabled) line.Append(" (tap)");
+        Camera camera = go.GetComponent<Camera>();
+        if (camera != null) line.Append(" [orthographic size ").Append(camera.orthographicSize.ToString("F2", CultureInfo.InvariantCulture)).Append(']');
         if (rect == null && t.localPosition != Vector3.zero) line.Append(" at ").Append((Vector2)t.position);
         else if (rect != null && rect.anchoredPosition != Vector2.zero) line.Append(" @").Append(rect.anchoredPosition);
         Console.WriteLine(line);
