@@ -246,22 +246,12 @@ public static class Scenes
         Btn("Btn_JoinRoom", scr.transform, pr.OnClickJoinRoom, "Join Room", 0, 0);
         Btn("Btn_Back", scr.transform, pr.OnClickBack, "Back", 0, -100);
 
-        pr.CreateRoom = Ui("CreateRoomPanel", scr.transform, 0, 0, false);
-        CreateRoom create = Add<CreateRoom>(pr.CreateRoom);
-        create.inputText = Input("Input", pr.CreateRoom.transform, create.OnTapCreateRoom, 0, 100);
-        create.inputText2 = Label("Text", create.inputText.transform);
-        create.dummyObject = Label("Placeholder", pr.CreateRoom.transform, "Enter room code", 0, 100).gameObject;
-        create.btn_joinroom = Btn("Btn_JoinRoom", pr.CreateRoom.transform, create.OnClickJoinRoom, "Create & Join", 0, 0, false).gameObject;
+        CreateRoom create = RoomPanel("CreateRoomPanel", scr.transform, true);
+        pr.CreateRoom = create.gameObject;
         create.btn_shareroom = Btn("Btn_ShareRoom", pr.CreateRoom.transform, create.OnClickShareRoom, "Share Room Code", 0, -100, false).gameObject;
         create.LuImage = Sprite("mainmenu_img_title");
-        Btn("Btn_Back", pr.CreateRoom.transform, create.BackToMainMenu, "Back", 0, -200);
-
-        pr.JoinRoom = Ui("JoinRoomPanel", scr.transform, 0, 0, false);
-        CreateRoom join = Add<CreateRoom>(pr.JoinRoom);
-        join.inputText = Input("Input", pr.JoinRoom.transform, join.OnTapJoinRoom, 0, 100);
-        join.inputText2 = Label("Text", join.inputText.transform);
-        join.dummyObject = Label("Placeholder", pr.JoinRoom.transform, "Enter room code", 0, 100).gameObject;
-        join.btn_joinroom = Btn("Btn_JoinPlay", pr.JoinRoom.transform, join.OnClickJoinPlay, "Join", 0, 0, false).gameObject;
+        CreateRoom join = RoomPanel("JoinRoomPanel", scr.transform, false);
+        pr.JoinRoom = join.gameObject;
         join.previous_text = Label("PreviousText", pr.JoinRoom.transform, "Previous rooms", 0, -100, false).gameObject;
         join.previous_rooms = Ui("PreviousRooms", pr.JoinRoom.transform, 0, -150);
         for (int i = 0; i < 5; i++)
@@ -270,7 +260,20 @@ public static class Scenes
             Text code = room.transform.GetChild(0).GetComponent<Text>();
             room.onClick.AddListener(() => join.OnClickPreviousRoom(code));
         }
-        Btn("Btn_Back", pr.JoinRoom.transform, join.BackToMainMenu, "Back", 0, -450);
+    }
+
+    // A private-room panel: the code's input field, its placeholder, the join button and back.
+    static CreateRoom RoomPanel(string name, Transform parent, bool create)
+    {
+        GameObject panel = Ui(name, parent, 0, 0, false);
+        CreateRoom room = Add<CreateRoom>(panel);
+        room.inputText = Input("Input", panel.transform, create ? (System.Action<InputField>)room.OnTapCreateRoom : room.OnTapJoinRoom, 0, 100);
+        room.inputText2 = Label("Text", room.inputText.transform);
+        room.dummyObject = Label("Placeholder", panel.transform, "Enter room code", 0, 100).gameObject;
+        room.btn_joinroom = (create ? Btn("Btn_JoinRoom", panel.transform, room.OnClickJoinRoom, "Create & Join", 0, 0, false)
+            : Btn("Btn_JoinPlay", panel.transform, room.OnClickJoinPlay, "Join", 0, 0, false)).gameObject;
+        Btn("Btn_Back", panel.transform, room.BackToMainMenu, "Back", 0, -450);
+        return room;
     }
 
     // ---------------------------------------------------------------- the board
