@@ -49,6 +49,7 @@ public static class Program
             double sleep = FrameTime - (clock.Elapsed.TotalSeconds - now);
             if (sleep > 0) Thread.Sleep(TimeSpan.FromSeconds(sleep));
         }
+        Engine.SendToAll("OnApplicationQuit");
         return 0;
     }
 
