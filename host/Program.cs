@@ -155,6 +155,9 @@ public static class Program
         if (dropdown != null && dropdown.options.Count > 0) line.Append(" [dropdown \"").Append(dropdown.options[dropdown.value].text).Append("\"]");
         Sprite sprite = go.GetComponent<Image>()?.sprite ?? go.GetComponent<SpriteRenderer>()?.sprite;
         if (sprite != null) line.Append(" <").Append(sprite.name).Append('>');
+        Image image = go.GetComponent<Image>();
+        if (image != null && image.fillAmount < 1) line.Append(" [fill ").Append(image.fillAmount.ToString("F2", CultureInfo.InvariantCulture)).Append(']');
+        if (go.GetComponent<Animator>()?.GetBool("lost") == true) line.Append(" [lost]");
         Button button = go.GetComponent<Button>();
         if (button != null && button.interactable) line.Append(" (button)");
         Collider2D collider = go.GetComponent<Collider2D>();

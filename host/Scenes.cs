@@ -13,11 +13,12 @@ public static class Scenes
     {
         SceneManager.AddScene("Loading", Loading);
         SceneManager.AddScene("MainMenu", MainMenuScene);
-        SceneManager.AddScene("CompAndMe", () => BoardScene(false));
+        SceneManager.AddScene("CompAndMe", BoardScene);
         SceneManager.AddScene("234Player", PlayersScene);
-        SceneManager.AddScene("Multiplayer", () => BoardScene(false));
+        SceneManager.AddScene("Multiplayer", MultiplayerScene);
         SceneManager.AddScene("WaitingScene", WaitingScene);
         SceneManager.AddScene("Survival", SurvivalScene);
+        SceneManager.AddScene("TableArrangement", TableScene);
     }
 
     // ---------------------------------------------------------------- Loading
@@ -268,7 +269,7 @@ public static class Scenes
         GameObject panel = Ui(name, parent, 0, 0, false);
         CreateRoom room = Add<CreateRoom>(panel);
         room.inputText = Input("Input", panel.transform, create ? (System.Action<InputField>)room.OnTapCreateRoom : room.OnTapJoinRoom, 0, 100);
-        room.inputText2 = Label("Text", room.inputText.transform);
+        room.inputText2 = room.inputText.textComponent = Label("Text", room.inputText.transform);
         room.dummyObject = Label("Placeholder", panel.transform, "Enter room code", 0, 100).gameObject;
         room.btn_joinroom = (create ? Btn("Btn_JoinRoom", panel.transform, room.OnClickJoinRoom, "Create & Join", 0, 0, false)
             : Btn("Btn_JoinPlay", panel.transform, room.OnClickJoinPlay, "Join", 0, 0, false)).gameObject;
@@ -390,13 +391,127 @@ public static class Scenes
         return gc;
     }
 
-    static void BoardScene(bool unused)
+    static void BoardScene()
     {
         Transform canvas = Add<Canvas>(Ui("Canvas")).transform;
         ButtonHandler bh = Add<ButtonHandler>(Ui("ButtonHandler", canvas));
         GameController gc = Board(canvas, bh, Go("GameController"));
         gc.PLAYERS[2].SetActive(false);
         gc.PLAYERS[4].SetActive(false);
+    }
+
+    // ---------------------------------------------------------------- online games
+    static void MultiplayerScene()
+    {
+        Transform canvas = Add<Canvas>(Ui("Canvas")).transform;
+        ButtonHandler bh = Add<ButtonHandler>(Ui("ButtonHandler", canvas));
+        GameController gc = Board(canvas, bh, Go("GameController"));
+        gc.PLAYERS[2].SetActive(false);
+        gc.PLAYERS[4].SetActive(false);
+        OnlineParts(canvas, gc);
+        Add<WaitForJoin>(Label("WaitingForOpponent", canvas, "Waiting for opponent...", 0, 200).gameObject);
+    }
+
+    /// <summary>What a GameController needs in an online game: names, flags, health, timers, chat, the online results.</summary>
+    static void OnlineParts(Transform canvas, GameController gc)
+    {
+        gc.Player_id_text = Label("OpponentName", canvas, "", 250, 430);
+        gc.RTM_FLAGS = new[] { Flag("MyFlag", canvas, -250, 500), Flag("OpponentFlag", canvas, 250, 500) };
+        gc.RTM_HEALTH = new GameObject[3];
+        gc.TimerRect = new GameObject[5];
+        for (int side = 1; side <= 2; side++)
+        {
+            gc.RTM_HEALTH[side] = Ui(side == 1 ? "MyHealth" : "OpponentHealth", canvas, side == 1 ? -250 : 250, side == 1 ? -560 : 370, false);
+            for (int h = 1; h <= 3; h++) Add<Animator>(Img("Heart_" + h, gc.RTM_HEALTH[side].transform, "heart", 40 * h - 80, 0).gameObject);
+            Image timer = Img(side == 1 ? "MyTimer" : "OpponentTimer", canvas, "timer", side == 1 ? -250 : 250, side == 1 ? -500 : 430, false);
+            gc.TimerRect[side == 1 ? 1 : 3] = timer.gameObject;
+        }
+        gc.RTM_OPP_TURN = Label("OpponentTurn", canvas, "Opponent's turn", 0, -330, false).gameObject;
+        gc._dummyPlay = Ui("DummyPlay", canvas, 0, 0, false);
+
+        // chat: the messages' panel, the sent and received bubbles, the chat and block buttons
+        GameObject panel = Ui("ChatPanel", canvas, 0, -1350);
+        ChatController chat = Add<ChatController>(Ui("ChatMessages", panel.transform));
+        chat.ChatPanel_obj = Rect(panel);
+        Button strip = Btn("ChatStrip", null, null, "");
+        chat.m_strip = Prefab(strip.gameObject);
+        chat.ReceivedChatObject = Ui("ReceivedChat", canvas, 94, -330);
+        Label("Text", chat.ReceivedChatObject.transform);
+        chat.SendChatObject = Ui("SentChat", canvas, -94, -330);
+        Label("Text", chat.SendChatObject.transform);
+        chat.chatPatch = Btn("ChatPatch", canvas, chat.HideChatPanel, null, 0, 0, false).gameObject;
+        gc.RTM_Chat_Btn = chat.chatButton = Btn("Btn_Chat", canvas, chat.ShowChatPanel, "Chat", 300, -560, false).gameObject;
+        gc.RTM_Chat_block_Btn = Btn("Btn_ChatBlock", canvas, null, "Block Chat", 300, -500, false).gameObject;
+
+        // the results: won or lost, the opponent gone, this player disconnected, replay
+        Transform won = gc.GameWonScreen.transform;
+        gc.RTM_RESULT = Img("RtmResult", won, "rtm_won", 0, 200);
+        gc.RTM_LOST = Sprite("rtm_lost");
+        gc.txt_RTM_WIN = Label("RtmWins", won, "", -100, 0);
+        gc.txt_RTM_LOST = Label("RtmLosses", won, "", 100, 0);
+        Button replay = won.Find("Btn_Replay").GetComponent<Button>();
+        replay.onClick.RemoveAllListeners();
+        replay.onClick.AddListener(gc.RTM_ReplayYes);
+        Button menu = won.Find("Btn_MainMenu").GetComponent<Button>();
+        menu.onClick.RemoveAllListeners();
+        menu.onClick.AddListener(gc.RTM_MainMenu);
+        gc.popup_disconnected = Popup("DisconnectedPopup", canvas, "Your opponent left the game");
+        gc._win_disconnected = Ui("Won", gc.popup_disconnected.transform, 0, 50, false);
+        Label("Text", gc._win_disconnected.transform, "You won!");
+        gc.txt_RTM_POINTS_DISC = Label("Wins", gc._win_disconnected.transform, "", -100, -50);
+        gc.txt_RTM_TOTSL_POINTS_DIC = Label("Losses", gc._win_disconnected.transform, "", 100, -50);
+        Btn("Btn_MainMenu", gc.popup_disconnected.transform, gc.LeaveRoom, "Main Menu", 0, -200);
+        gc.popup_noConnection = Popup("NoConnectionPopup", canvas, "You are disconnected").transform;
+        Btn("Btn_MainMenu", gc.popup_noConnection, gc.LeaveRoom, "Main Menu", 0, -200);
+        gc.popup_waiting = Popup("WaitingPopup", canvas, "Waiting for your opponent...");
+        Btn("Btn_MainMenu", gc.popup_waiting.transform, gc.RTM_MainMenu, "Main Menu", 0, -200);
+        gc.popup_AcceptReplay = Popup("AcceptReplayPopup", canvas, "Your opponent wants to play again");
+        Btn("Btn_Yes", gc.popup_AcceptReplay.transform, gc.RTM_OnReplayYes, "Yes", -100, -200);
+        Btn("Btn_No", gc.popup_AcceptReplay.transform, gc.RTM_OnReplayNo, "No", 100, -200);
+        gc.popup_disconnectedFriend = Popup("FriendDisconnectedPopup", canvas, "Your friend left the game");
+    }
+
+    // A player's flag: 0 background, 1 and 2 the country's name, 3 the player's picture.
+    static GameObject Flag(string name, Transform parent, float x, float y)
+    {
+        GameObject flag = Img(name, parent, null, x, y, false).gameObject;
+        Img("Bg", flag.transform);
+        Label("Country", flag.transform, "", 0, -40);
+        Label("CountryName", flag.transform, "", 0, -40);
+        Img("Pic", flag.transform, "default_profile", 0, 60);
+        return flag;
+    }
+
+    static RectTransform Popup(string name, Transform parent, string text)
+    {
+        RectTransform popup = Rect(Ui(name, parent, 0, 0, true, 0));
+        Ui("Bg", popup.transform);
+        Label("Text", popup.transform, text, 0, 150);
+        return popup;
+    }
+
+    // TableArrangement's table: up to four players in one random room.
+    static void TableScene()
+    {
+        Transform canvas = Add<Canvas>(Ui("Canvas")).transform;
+        ButtonHandler bh = Add<ButtonHandler>(Ui("ButtonHandler", canvas));
+        GameObject table = Go("Table");
+        GameController gc = Board(canvas, bh, table);
+        gc.enabled = false;
+        OnlineParts(canvas, gc);
+        TableArrangement ta = Add<TableArrangement>(table);
+        ta.DICE = Btn("Btn_TableDice", canvas, ta.OnDiceRoll, "Roll", 0, -560);
+        ta.DICE.interactable = false;
+        for (int seat = 1; seat <= 4; seat++)
+        {
+            Button b = Btn("Seat_" + seat, canvas, null, "", seat % 2 == 1 ? -250 : 250, seat <= 2 ? -620 : 620);
+            b.interactable = false;
+            ta.PassTurn.Add(b);
+        }
+        InputField nameInput = Input("PlayerNameInput", canvas, null, 0, 300);
+        nameInput.textComponent = Label("Text", nameInput.transform);
+        nameInput.onEndEdit.AddListener(s => ta.OnClickEnterName(nameInput.textComponent));
+        Btn("Btn_JoinTable", canvas, ta.OnClickJoinRoom, "Join Table", 0, 200);
     }
 
     // ---------------------------------------------------------------- 2, 3 or 4 players

@@ -128,6 +128,7 @@ namespace UnityEngine.UI
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         public int caretPosition;
+        public Text textComponent;
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 
@@ -139,6 +140,7 @@ namespace UnityEngine.UI
                 value = value ?? string.Empty;
                 if (m_Text == value) return;
                 m_Text = value;
+                if (textComponent != null) textComponent.text = value;
                 m_OnValueChanged.Invoke(value);
             }
         }
