@@ -1,6 +1,7 @@
 // The host: does the Unity player's part. It registers the scenes, loads scene 0 and runs the
 // frame loop in real time, reading one typed command a line from standard input:
-//   click PATH | type PATH TEXT | pick PATH N | alert BUTTON | wait SECONDS | show [PATH] | scene NAME | quit
+//   click PATH | type PATH TEXT | pick PATH N | alert BUTTON | wait SECONDS | show [PATH] | scene NAME
+//   | pause | resume (the app sent to the background and back) | quit
 // Run with -v to see the game's Debug.Log lines.
 using System;
 using System.Collections.Concurrent;
@@ -65,7 +66,16 @@ public static class Program
             case "wait":
                 return double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out double s) ? s : 0;
             case "show": Show(rest); break;
-            case "scene": SceneManager.LoadSceneNow(rest); break;
+            case "scene":
+                Engine.Clear(false);
+                PlayerPrefs.Reload();
+                SceneManager.LoadSceneNow(rest);
+                break;
+            case "pause":
+            case "resume":
+                Engine.SendToAll("OnApplicationFocus", words[0] == "resume");
+                Engine.SendToAll("OnApplicationPause", words[0] == "pause");
+                break;
             case "alert":
                 if (!EtceteraAndroid.AnswerAlert(rest)) Console.WriteLine("no alert on screen with the button " + rest);
                 break;
@@ -89,7 +99,7 @@ public static class Program
                 break;
             }
             default:
-                Console.WriteLine("commands: click PATH | type PATH TEXT | pick PATH N | alert BUTTON | wait SECONDS | show [PATH] | scene NAME | quit");
+                Console.WriteLine("commands: click PATH | type PATH TEXT | pick PATH N | alert BUTTON | wait SECONDS | show [PATH] | scene NAME | pause | resume | quit");
                 break;
         }
         return 0;

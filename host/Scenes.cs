@@ -24,6 +24,17 @@ public static class Scenes
     // ---------------------------------------------------------------- Loading
     static void Loading()
     {
+        Singletons();
+        GameObject rtm = Go("Photon_RTM");
+        Photon_RTM photon = Add<Photon_RTM>(rtm);
+        photon.photonView = Add<PhotonView>(rtm);
+        Add<Camera>(Go("Main Camera"));
+        Label("Splash", Add<Canvas>(Ui("Canvas")).transform, "Ludo King");
+    }
+
+    // The Loading scene's objects that every other scene's scripts reach through their singletons.
+    static void Singletons()
+    {
         Add<GameManager>(Go("GameManager"));
         ThirdParties tp = Add<ThirdParties>(Go("ThirdParties"));
         tp.googleAnalytics = Add<GoogleAnalyticsV4>(Go("GAv4", tp.transform));
@@ -37,11 +48,6 @@ public static class Scenes
             sm._gameSounds[i].clip = Resources.Load<AudioClip>("Sounds/" + sounds[i]);
         }
         sm._ladderSounds = new[] { Resources.Load<AudioClip>("Sounds/Ladder_0"), Resources.Load<AudioClip>("Sounds/Ladder_1") };
-        GameObject rtm = Go("Photon_RTM");
-        Photon_RTM photon = Add<Photon_RTM>(rtm);
-        photon.photonView = Add<PhotonView>(rtm);
-        Add<Camera>(Go("Main Camera"));
-        Label("Splash", Add<Canvas>(Ui("Canvas")).transform, "Ludo King");
     }
 
     // ---------------------------------------------------------------- MainMenu
@@ -490,9 +496,11 @@ public static class Scenes
         return popup;
     }
 
-    // TableArrangement's table: up to four players in one random room.
+    // TableArrangement's table: up to four players in one random room. A scene of its own, played
+    // as the editor plays it (scene TableArrangement): it holds the singletons its scripts use.
     static void TableScene()
     {
+        Singletons();
         Transform canvas = Add<Canvas>(Ui("Canvas")).transform;
         ButtonHandler bh = Add<ButtonHandler>(Ui("ButtonHandler", canvas));
         GameObject table = Go("Table");

@@ -12,17 +12,30 @@ using Xunit;
 public static class Game
 {
     /// <summary>A first start: an empty data folder, no internet; the Loading scene opens the main menu.</summary>
-    static StringWriter errors = new StringWriter();
+    static StringWriter errors = new StringWriter(), output = new StringWriter();
+    static PhotonServer photon;
+
+    /// <summary>What a user was shown since the start (toasts, alerts, ads, links, shares).</summary>
+    public static string Output { get { return output.ToString(); } }
 
     /// <summary>What the game's code threw since the start (Unity logs it and goes on).</summary>
     public static string Errors { get { return errors.ToString(); } }
 
-    public static string Start(int seed = 1)
+    /// <summary>A first start; online, the Photon stand-in runs in this process and the game server is down.</summary>
+    public static string Start(int seed = 1, bool online = false)
     {
         Console.SetError(errors = new StringWriter());
+        Console.SetOut(output = new StringWriter());
         string data = Path.Combine(Path.GetTempPath(), "ludo-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA", data);
-        Environment.SetEnvironmentVariable("OFFLINE", "1");
+        Environment.SetEnvironmentVariable("OFFLINE", online ? "0" : "1");
+        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
+        if (online && photon == null)
+        {
+            photon = new PhotonServer(0);
+            photon.Start();
+        }
+        if (online) Environment.SetEnvironmentVariable("PHOTON_SERVER", "127.0.0.1:" + photon.Port);
         Restart();
         UnityEngine.Random.InitState(seed);
         return data;
@@ -42,6 +55,20 @@ public static class Game
     {
         for (float t = 0; t < seconds; t += step) Engine.Frame(step);
     }
+
+    /// <summary>Runs frames, giving the network time between them, until the condition holds
+    /// (in real time where the game waits for the server's clock).</summary>
+    public static void Wait(Func<bool> condition, float seconds = 10, bool realTime = false)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.05f)
+        {
+            System.Threading.Thread.Sleep(realTime ? 50 : 2);
+            Engine.Frame(0.05f);
+        }
+        Assert.True(condition());
+    }
+
+    public static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
     /// <summary>A typed command of the host, then the frames the host runs before the next one.</summary>
     public static void Do(string command)

@@ -68,7 +68,10 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
-        SceneManager.LoadScene("MainMenu");
+        if (SceneManager.GetActiveScene().name == "Loading")
+        {
+            SceneManager.LoadScene("MainMenu");
+        }
     }
 
     public void ResetAllModeBooleans()

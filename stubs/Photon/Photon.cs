@@ -258,9 +258,10 @@ public static class PhotonNetwork
         return true;
     }
 
+    // What arrived before this frame; a disconnect asked for now is answered in a later frame, as in PUN.
     static void Poll()
     {
-        while (inbox.TryDequeue(out JsonObject m))
+        for (int n = inbox.Count; n > 0 && inbox.TryDequeue(out JsonObject m); n--)
         {
             if (m["time"] != null) timeOffset = (double)m["time"] - clock.Elapsed.TotalSeconds;
             if (m["players"] is JsonValue) countOfPlayers = (int)m["players"];

@@ -3,7 +3,7 @@
 using System;
 using System.Threading;
 
-public static class Program
+public static class Servers
 {
     static int Port(string setting, int fallback)
     {

@@ -21,9 +21,9 @@ public class WaitForJoin : MonoBehaviour
             gameObject.SetActive(false);
             return;
         }
+        Invoke("NotJoined", timeOut);
         PhotonView.Get(Photon_RTM.Instance).RPC("StartGame", PhotonTargets.All, 1);
         Photon_RTM.Instance.RaiseEvent((byte)Photon_RTM.EvCodeEnum.Scene, System.Text.Encoding.UTF8.GetBytes(ThirdParties.i.COUNTRY_CODE));
-        Invoke("NotJoined", timeOut);
     }
 
     void NotJoined()
