@@ -15,13 +15,37 @@ public static class Game
     static StringWriter errors = new StringWriter(), output = new StringWriter();
     static PhotonServer photon;
 
+    /// <summary>The game server stand-in of the test (Servers), serving a copy of its data folder (Data).</summary>
+    public static GameServer Server;
+    public static string Data;
+
     /// <summary>What a user was shown since the start (toasts, alerts, ads, links, shares).</summary>
     public static string Output { get { return output.ToString(); } }
 
     /// <summary>What the game's code threw since the start (Unity logs it and goes on).</summary>
     public static string Errors { get { return errors.ToString(); } }
 
-    /// <summary>A first start; online, the Photon stand-in runs in this process and the game server is down.</summary>
+    /// <summary>Starts the game server stand-in in this process with a fresh copy of its data; Start then uses it.</summary>
+    public static void Servers()
+    {
+        Server?.Stop();
+        Data = Path.Combine(Path.GetTempPath(), "ludo-tests", Guid.NewGuid().ToString("N") + "-server");
+        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(Data, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "data"), file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        Server = new GameServer("http://127.0.0.1:" + port + "/", Data);
+        Server.Start();
+    }
+
+    /// <summary>A first start; online, the Photon stand-in runs in this process, and the game server is
+    /// the one Servers started, else down.</summary>
     public static string Start(int seed = 1, bool online = false)
     {
         Console.SetError(errors = new StringWriter());
@@ -29,7 +53,7 @@ public static class Game
         string data = Path.Combine(Path.GetTempPath(), "ludo-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA", data);
         Environment.SetEnvironmentVariable("OFFLINE", online ? "0" : "1");
-        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
+        Environment.SetEnvironmentVariable("GAME_SERVER", Server == null ? "http://127.0.0.1:9" : Server.Prefix);
         if (online && photon == null)
         {
             photon = new PhotonServer(0);
@@ -48,7 +72,7 @@ public static class Game
         PlayerPrefs.Reload();
         Scenes.Register();
         SceneManager.LoadSceneNow("Loading");
-        Run(0.2f);
+        Run(1.2f);
     }
 
     public static void Run(float seconds, float step = 0.05f)

@@ -38,6 +38,7 @@ public class GameManager : MonoBehaviour
     // Player
     public string m_userName = string.Empty;
     public int maxNameLength = 10;
+    public float splashTime = 1f;
 
     // Global leaderboard
     public List<SetLeaderboradData> m_LeaderboardData_1 = new List<SetLeaderboradData>();
@@ -70,8 +71,13 @@ public class GameManager : MonoBehaviour
     {
         if (SceneManager.GetActiveScene().name == "Loading")
         {
-            SceneManager.LoadScene("MainMenu");
+            Invoke("LoadMainMenu", splashTime);
         }
+    }
+
+    void LoadMainMenu()
+    {
+        SceneManager.LoadScene("MainMenu");
     }
 
     public void ResetAllModeBooleans()

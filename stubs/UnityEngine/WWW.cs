@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW: a real HTTP GET (or POST when data is given) made when the
-// object is created. The setting GAME_SERVER (default http://127.0.0.1:5080) replaces the
+// object is created (none without internet, OFFLINE=1). The setting GAME_SERVER (default http://127.0.0.1:5080) replaces the
 // scheme and host of every URL, keeping its path and query, so the game talks to the game
 // server stand-in on this machine. texture is a blank Texture2D of the PNG's size.
 using System;
@@ -23,6 +23,11 @@ namespace UnityEngine
         public WWW(string url, byte[] postData)
         {
             this.url = url;
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                error = "Unable to resolve host: no internet connection";
+                return;
+            }
             try
             {
                 Uri target = Redirect(url);
