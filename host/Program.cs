@@ -95,7 +95,9 @@ public static class Program
                 string[] parts = rest.Split(' ');
                 Dropdown dropdown = Find(parts[0])?.GetComponent<Dropdown>();
                 if (dropdown == null || parts.Length < 2 || !int.TryParse(parts[1], out int n)) { Console.WriteLine("usage: pick PATH N (a dropdown at PATH)"); break; }
-                dropdown.value = n;
+                Transform list = dropdown.transform.Find("Dropdown List");
+                if (list == null || n < 0 || n + 1 >= list.GetChild(0).GetChild(0).childCount) dropdown.value = n;
+                else Click(parts[0] + "/Dropdown List/Viewport/Content/" + list.GetChild(0).GetChild(0).GetChild(n + 1).name);
                 break;
             }
             default:
@@ -126,14 +128,11 @@ public static class Program
         Button button = go.GetComponent<Button>();
         IPointerClickHandler[] handlers = go.GetComponentsInChildren<IPointerClickHandler>().Where(h => ((Component)h).gameObject == go).ToArray();
         Collider2D collider = go.GetComponent<Collider2D>();
-        if (button != null && button.interactable)
-        {
-            EventSystem.current.SetSelectedGameObject(go);
-            button.onClick.Invoke();
-        }
+        EventSystem.current.SetSelectedGameObject(go);
+        foreach (IPointerClickHandler h in handlers) h.OnPointerClick(new PointerEventData());
+        if (button != null && button.interactable) button.onClick.Invoke();
         else if (collider != null && collider.enabled) go.SendMessage("OnMouseDown", null);
         else if (handlers.Length == 0) Console.WriteLine((button != null ? "not interactable: " : "nothing to press at ") + path);
-        foreach (IPointerClickHandler h in handlers) h.OnPointerClick(new PointerEventData());
     }
 
     static void Show(string path)

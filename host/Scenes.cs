@@ -153,6 +153,16 @@ public static class Scenes
         country._dropdown = Add<Dropdown>(Ui("Dropdown", country.transform));
         Add<TestIpointer>(country._dropdown.gameObject);
         foreach (string name in GameManager._obj.COUNTRY_NAME) country._dropdown.options.Add(new Dropdown.OptionData(name));
+        country._dropdown.captionText = Label("Label", country._dropdown.transform, GameManager._obj.COUNTRY_NAME[0]);
+        // the list's template: Viewport/Content/Item with a background, a checkmark, a label, the country's name and its flag
+        GameObject template = Ui("Template", country._dropdown.transform, 0, -300, false);
+        country._dropdown.template = Rect(template);
+        Transform item = Btn("Item", Ui("Content", Ui("Viewport", template.transform).transform).transform, country.OnClickCountryName).transform;
+        Img("Item Background", item);
+        Img("Item Checkmark", item);
+        Label("Item Label", item);
+        country._dropdown.itemText = Label("Country", item);
+        Img("Flag", item, "globe");
 
         // cross-promotion: the more-games strip and grid, the yoyo ad, the full-screen house ad
         MoreGameStrip strip = Add<MoreGameStrip>(Ui("MoreGameStrip", canvas, 0, -620));

@@ -146,7 +146,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Dropdown : Selectable
+    /// <summary>A dropdown: a click opens "Dropdown List", copied from its template with an item
+    /// (a copy of the template's item, its itemText set) for each option; a click on an item chooses it.</summary>
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         public class OptionData
         {
@@ -159,6 +161,9 @@ namespace UnityEngine.UI
         [SerializeField] int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
         public List<OptionData> options = new List<OptionData>();
+        public RectTransform template;
+        public Text captionText, itemText;
+        GameObject list;
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         public int value
@@ -169,7 +174,49 @@ namespace UnityEngine.UI
                 if (options.Count > 0) value = Math.Max(0, Math.Min(options.Count - 1, value));
                 if (m_Value == value) return;
                 m_Value = value;
+                if (captionText != null && options.Count > 0) captionText.text = options[value].text;
                 m_OnValueChanged.Invoke(value);
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData) { Show(); }
+
+        public void Show()
+        {
+            if (list || template == null || itemText == null) return;
+            Transform item = itemText.transform.parent;
+            int label = item.children.IndexOf(itemText.transform);
+            list = (GameObject)Instantiate(template.gameObject);
+            list.name = "Dropdown List";
+            list.transform.SetParent(transform, false);
+            list.SetActive(true);
+            Transform content = list.transform.GetChild(0).GetChild(0);
+            content.GetChild(0).gameObject.SetActive(false);
+            for (int i = 0; i < options.Count; i++)
+            {
+                GameObject copy = (GameObject)Instantiate(content.GetChild(0).gameObject);
+                copy.name = "Item " + i + ": " + options[i].text;
+                copy.transform.SetParent(content, false);
+                copy.AddComponent<DropdownItem>().index = i;
+                copy.transform.GetChild(label).GetComponent<Text>().text = options[i].text;
+                copy.SetActive(true);
+            }
+        }
+
+        public void Hide()
+        {
+            if (list) Destroy(list);
+            list = null;
+        }
+
+        class DropdownItem : MonoBehaviour, IPointerClickHandler
+        {
+            public int index;
+            public void OnPointerClick(PointerEventData eventData)
+            {
+                Dropdown dropdown = transform.parent.parent.parent.parent.GetComponent<Dropdown>();
+                dropdown.value = index;
+                dropdown.Hide();
             }
         }
     }
