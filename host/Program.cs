@@ -46,6 +46,7 @@ public static class Program
                 resumeAt = now + Math.Max(wait, 3 * FrameTime);
             }
             Engine.Frame((float)Math.Min(0.1, now - last));
+            ShowNewScreens();
             last = now;
             double sleep = FrameTime - (clock.Elapsed.TotalSeconds - now);
             if (sleep > 0) Thread.Sleep(TimeSpan.FromSeconds(sleep));
@@ -118,6 +119,28 @@ public static class Program
     {
         for (; t != null; t = t.parent) if (t.localScale.x == 0) return false;
         return true;
+    }
+
+    static readonly System.Collections.Generic.HashSet<Transform> hidden = new System.Collections.Generic.HashSet<Transform>();
+
+    /// <summary>Prints a screen of the canvas (the win screen, a popup) when it has grown from nothing to its full size.</summary>
+    static void ShowNewScreens()
+    {
+        hidden.RemoveWhere(t => !t);
+        foreach (GameObject root in Engine.Roots)
+        {
+            if (root.GetComponent<Canvas>() == null) continue;
+            foreach (Transform screen in root.transform)
+            {
+                float scale = screen.localScale.x;
+                if (scale == 0) hidden.Add(screen);
+                else if (Math.Abs(scale - 1) < 0.001f && screen.gameObject.activeSelf && hidden.Remove(screen))
+                {
+                    Console.WriteLine("[screen]");
+                    Print(screen, 1, true);
+                }
+            }
+        }
     }
 
     static void Click(string path)
