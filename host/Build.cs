@@ -69,12 +69,4 @@ static class Build
         Img("Off", b.transform, null, 0, 0, false);
         return b.gameObject;
     }
-
-    /// <summary>Children numbered as the scripts index them: name_0 .. name_(n-1).</summary>
-    public static GameObject[] Children(Transform parent, string name, int count, Func<string, Transform, GameObject> make)
-    {
-        GameObject[] made = new GameObject[count];
-        for (int i = 0; i < count; i++) made[i] = make(name + "_" + i, parent);
-        return made;
-    }
 }

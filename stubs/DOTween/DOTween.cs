@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack }
+    public enum Ease { Linear, OutQuad, InBack, OutBack, InOutBack }
 
     public abstract class Tween
     {
@@ -21,8 +21,6 @@ namespace DG.Tweening
 
         internal virtual void Begin() { }
         internal abstract void Apply(float t);
-
-        public bool IsActive() { return !finished; }
 
         public void Kill(bool complete = false)
         {
@@ -126,14 +124,6 @@ namespace DG.Tweening
             const float s = 1.70158f;
             switch (ease)
             {
-                case Ease.InSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1);
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
-                case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - 4 * (1 - t) * (1 - t) * (1 - t);
                 case Ease.InBack: return t * t * ((s + 1) * t - s);
                 case Ease.OutBack: { float u = t - 1; return u * u * ((s + 1) * u + s) + 1; }
                 case Ease.InOutBack:

@@ -16,7 +16,6 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
         public static readonly AdSize MediumRectangle = new AdSize(300, 250);
         public static readonly AdSize SmartBanner = new AdSize(0, 0);
         public int Width { get; private set; }
@@ -28,12 +27,10 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        public List<string> TestDevices { get; private set; } = new List<string>();
-
         public class Builder
         {
             readonly AdRequest request = new AdRequest();
-            public Builder AddTestDevice(string deviceId) { request.TestDevices.Add(deviceId); return this; }
+            public Builder AddTestDevice(string deviceId) { return this; }
             public Builder AddKeyword(string keyword) { return this; }
             public Builder SetGender(Gender gender) { return this; }
             public Builder SetBirthday(DateTime birthday) { return this; }
@@ -68,7 +65,6 @@ namespace GoogleMobileAds.Api
         }
         public void Hide() { visible = false; }
         public void Destroy() { visible = false; loaded = false; }
-        public bool IsVisible { get { return loaded && visible; } }
     }
 
     public class BannerView : ViewAd
@@ -102,6 +98,5 @@ namespace GoogleMobileAds.Api
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
-        public void Destroy() { loaded = false; }
     }
 }

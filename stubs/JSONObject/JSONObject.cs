@@ -8,8 +8,6 @@ public class JSONObject
 
     public void AddField(string name, string val) { fields[name] = val; }
     public void AddField(string name, int val) { fields[name] = val; }
-    public void AddField(string name, float val) { fields[name] = val; }
-    public void AddField(string name, bool val) { fields[name] = val; }
 
     public override string ToString() { return fields.ToJsonString(); }
 }

@@ -30,7 +30,7 @@ public class PunRPC : Attribute { }
 
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
 
-public enum DisconnectCause { DisconnectByClientTimeout, DisconnectByServerTimeout, ExceptionOnConnect, Exception, InternalReceiveException, MaxCcuReached, InvalidRegion, InvalidAuthentication }
+public enum DisconnectCause { DisconnectByServerTimeout, ExceptionOnConnect }
 
 public class RoomOptions
 {
@@ -52,7 +52,6 @@ public class Room
     public string name { get; internal set; }
     public bool visible { get; internal set; }
     public byte maxPlayers { get; internal set; }
-    public int playerCount { get { return PhotonNetwork.playerList.Length; } }
     public bool open
     {
         get { return isOpen; }

@@ -7,9 +7,7 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public string className { get; private set; }
-
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
         public void Call(string methodName, params object[] args) { Act(methodName, args); }

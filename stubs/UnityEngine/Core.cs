@@ -57,7 +57,6 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool dontDestroyOnLoad;
         internal bool isAsset;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
@@ -128,11 +127,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return gameObjectRef; } }
         public Transform transform { get { return gameObjectRef.transform; } }
         public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
-        public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
         public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
-        public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -150,7 +147,6 @@ namespace UnityEngine
                 if (awoken && gameObject.activeInHierarchy) Engine.SetEnabledState(this, value);
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -161,9 +157,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -175,7 +169,6 @@ namespace UnityEngine
         [SerializeField] Vector3 m_LocalScale = Vector3.one;
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Quaternion rotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 eulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }

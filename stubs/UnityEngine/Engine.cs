@@ -183,10 +183,6 @@ namespace UnityEngine
         {
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && i.method == method);
-        }
 
         // ---------- coroutines ----------
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -202,8 +198,6 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-
-        internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == (object)owner); }
 
         static void Step(Coroutine co)
         {
@@ -357,7 +351,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
             go.activeSelfFlag = src.activeSelfFlag;
-            go.tag = src.tag;
             map[src] = go;
             map[src.transform] = go.transform;
             foreach (Component c in src.components)
@@ -430,15 +423,11 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
-        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
             frameCount++;

@@ -67,12 +67,8 @@ namespace UnityEngine
         {
             return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         }
-        public static float GetFloat(string key) { return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : 0f; }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         /// <summary>Forgets the cached values so the next read comes from the file (a restart).</summary>
         public static void Reload() { values = null; }
     }
@@ -152,7 +148,7 @@ namespace UnityEngine
         public static void LogException(Exception e) { Console.Error.WriteLine(e); }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Mouse0, Mouse1 }
+    public enum KeyCode { None, Mouse0 }
 
     public static class Input
     {
@@ -195,7 +191,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
-        public void Apply() { }
 
         /// <summary>A real PNG of the texture's size (the placeholder's pixels are blank white).</summary>
         public byte[] EncodeToPNG()
@@ -253,11 +248,10 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture == null ? string.Empty : texture.name };
+            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture == null ? string.Empty : texture.name };
         }
     }
 
@@ -266,8 +260,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool mute, loop;
-        public float spatialBlend, volume = 1f;
+        public bool mute;
+        public float spatialBlend;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
@@ -303,14 +297,12 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour { public Vector2 offset; }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
 
     /// <summary>A body that AddForce pushes: velocity changes by force/mass over a physics step and moves the body each frame.</summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float mass = 1f;
-        public float drag;
 
         public Rigidbody2D() { Engine.Updated += Move; }
 
