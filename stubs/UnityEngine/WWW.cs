@@ -7,7 +7,7 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         readonly byte[] body;
@@ -62,7 +62,5 @@ namespace UnityEngine
                 return new Texture2D(w, h) { name = url };
             }
         }
-
-        public void Dispose() { }
     }
 }
