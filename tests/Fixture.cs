@@ -86,7 +86,7 @@ public static class Game
     {
         for (float t = 0; t < seconds && !condition(); t += 0.05f)
         {
-            System.Threading.Thread.Sleep(realTime ? 50 : 2);
+            System.Threading.Thread.Sleep(realTime ? 50 : 5);
             Engine.Frame(0.05f);
         }
         Assert.True(condition());
