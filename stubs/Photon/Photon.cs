@@ -49,9 +49,6 @@ public class RaiseEventOptions { }
 public class Room
 {
     bool isOpen = true;
-    public string name { get; internal set; }
-    public bool visible { get; internal set; }
-    public byte maxPlayers { get; internal set; }
     public bool open
     {
         get { return isOpen; }
@@ -294,7 +291,7 @@ public static class PhotonNetwork
             case "joined":
                 player.ID = (int)m["actor"];
                 masterId = (int)m["master"];
-                room = new Room { name = (string)m["room"], maxPlayers = (byte)(int)m["max"], visible = (bool)m["visible"] };
+                room = new Room();
                 room.SetOpen((bool)m["open"]);
                 players.Clear();
                 foreach (JsonNode p in m["players"].AsArray()) Add(p);

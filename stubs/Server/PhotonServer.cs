@@ -161,8 +161,7 @@ public class PhotonServer
         Console.WriteLine("photon: " + c.name + " joined room " + room.name + " as player " + c.actor);
         Send(c, new JsonObject
         {
-            ["ev"] = "joined", ["room"] = room.name, ["actor"] = c.actor, ["master"] = room.master,
-            ["max"] = room.max, ["visible"] = room.visible, ["open"] = room.open,
+            ["ev"] = "joined", ["actor"] = c.actor, ["master"] = room.master, ["open"] = room.open,
             ["players"] = new JsonArray(room.players.Select(p => (JsonNode)Player(p)).ToArray())
         });
     }
