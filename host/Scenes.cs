@@ -457,7 +457,7 @@ public static class Scenes
         Label("Text", chat.SendChatObject.transform);
         chat.chatPatch = Btn("ChatPatch", canvas, chat.HideChatPanel, null, 0, 0, false).gameObject;
         gc.RTM_Chat_Btn = chat.chatButton = Btn("Btn_Chat", canvas, chat.ShowChatPanel, "Chat", 300, -560, false).gameObject;
-        gc.RTM_Chat_block_Btn = Btn("Btn_ChatBlock", canvas, null, "Block Chat", 300, -500, false).gameObject;
+        gc.RTM_Chat_block_Btn = Btn("Btn_ChatBlock", canvas, chat.BlockChat, "Block Chat", 300, -500, false).gameObject;
 
         // the results: won or lost, the opponent gone, this player disconnected, replay
         Transform won = gc.GameWonScreen.transform;

@@ -122,7 +122,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void ChatMessagesPassBetweenThePlayers()
+    public void ChatMessagesPassBetweenThePlayersUntilBlocked()
     {
         using Opponent bob = Match();
         Game.Do("click Btn_Chat");
@@ -134,6 +134,14 @@ public class OnlineTests
         bob.Raise(7, "Hello Alice!");
         Game.Wait(() => SoundManager._obj._gameSounds[17].isPlaying);
         Assert.Equal("Hello Alice!", Game.Find<Text>("ReceivedChat/Text").text);
+
+        SoundManager._obj._gameSounds[17].Stop();
+        Game.Do("click Btn_ChatBlock");
+        bob.Raise(7, "Blocked?");
+        System.Threading.Thread.Sleep(500);
+        Game.Run(2);
+        Assert.Equal("Hello Alice!", Game.Find<Text>("ReceivedChat/Text").text);
+        Assert.False(SoundManager._obj._gameSounds[17].isPlaying);
     }
 
     [Fact]
