@@ -144,6 +144,59 @@ public class OnlineTests
         Assert.False(SoundManager._obj._gameSounds[17].isPlaying);
     }
 
+    /// <summary>Bob takes his four tokens home, each by a six and 56 steps, while this player rolls ones.</summary>
+    static void OpponentWins(Opponent bob)
+    {
+        RectTransform result = Game.Find<RectTransform>("GameWonScreen");
+        int[] rolls = { 6, 6, 5, 6, 5, 6, 5, 6, 5, 6, 5, 1 };
+        for (int move = 0; move < 4 * rolls.Length; move++)
+        {
+            Game.Wait(() => game.TurnNumber == 3 || Game.Find<Button>("Dice")?.interactable == true);
+            if (game.TurnNumber == 1)
+            {
+                int rolled = bob.Events(2).Count;
+                game.NEW_DICE_LIST = new System.Collections.Generic.List<int> { 1 };
+                Game.Do("click Dice");
+                Game.Wait(() => bob.Events(2).Count > rolled);
+                Game.Run(1);
+                bob.Raise(6, "1");
+                Game.Wait(() => game.TurnNumber == 3);
+            }
+            int completed = bob.Events(6).Count;
+            bob.Raise(2, rolls[move % rolls.Length].ToString());
+            Game.Run(1.5f);
+            bob.Raise(3, (move / rolls.Length).ToString());
+            Game.Wait(() => bob.Events(6).Count > completed || result.localScale.x > 0);
+            Game.Run(1);
+        }
+        Game.Wait(() => result.localScale.x == 1);
+    }
+
+    [Fact]
+    public void AReplayAcceptedStartsANewGameAndARefusedOneSendsTheAskerToTheMenu()
+    {
+        using Opponent bob = Match();
+        Vector3 yard = Engine.FindPath("P3/Token_3_1").transform.position;
+        OpponentWins(bob);
+        Assert.True(game.PLAYERS[3].GetComponentsInChildren<PingController>().All(t => t.b_isPingAtHome));
+        bob.Raise(10, "yes");
+        Game.Wait(() => Game.Find<RectTransform>("AcceptReplayPopup").localScale.x == 1);
+        GameController old = game;
+        Game.Do("click AcceptReplayPopup/Btn_Yes");
+        Game.Wait(() => bob.Events(11).Count == 1 && game != null && game != old);
+        bob.Rpc("Photon_RTM", "StartGame", 1);
+        bob.Raise((int)Photon_RTM.EvCodeEnum.Scene, "US");
+        Game.Wait(() => Engine.FindPath("WaitingForOpponent") == null);
+        Assert.Equal(yard, Engine.FindPath("P3/Token_3_1").transform.position);
+
+        OpponentWins(bob);
+        Assert.Equal(2, PlayerPrefs.GetInt("RTM_LOST"));
+        Game.Do("click Btn_Replay");
+        Game.Wait(() => bob.Events(10).Count == 1 && Game.Find<RectTransform>("WaitingPopup").localScale.x == 1);
+        bob.Raise(12, "no");
+        Game.Wait(() => Game.Scene == "MainMenu");
+    }
+
     [Fact]
     public void ASearchIsCancelledByTheButtonOrByPausingAndAGameSurvivesAPause()
     {
