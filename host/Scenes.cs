@@ -577,7 +577,12 @@ public static class Scenes
         }
         GameObject rows = Ui("Players", bh.PlayerSelection.transform);
         Ui("Bg", rows.transform);
-        for (int p = 1; p <= 4; p++) Label("Player_" + p, Ui("Row_" + p, rows.transform, 0, 100 - 50 * p, p <= 2).transform, "Player " + p);
+        for (int p = 1; p <= 4; p++)
+        {
+            Transform row = Ui("Row_" + p, rows.transform, 0, 100 - 50 * p, p <= 2).transform;
+            Label("Player_" + p, row, "Player " + p);
+            Input("Name", row, null, 150);
+        }
     }
 
     // ---------------------------------------------------------------- WaitingScene, Survival
