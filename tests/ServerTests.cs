@@ -114,6 +114,31 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
+    public void NoAdsIsBoughtOnlyOnAPaidAnswerAndItsOrderIsSentAtTheNextStart()
+    {
+        Game.Servers();
+        Game.Start(online: true);
+        Game.Do("click btn_IAP");
+        Assert.Contains("[billing] com.telretix.ludoadsfree: not paid", Game.Output);
+        Assert.Equal(0, PlayerPrefs.GetInt("NO_ADS"));
+        Assert.NotNull(Engine.FindPath("btn_IAP"));
+
+        Billing.PayNext("GPA.1234-5678", "purchased");
+        Game.Do("click btn_IAP");
+        Assert.Null(Engine.FindPath("btn_IAP"));
+        Assert.Equal(1, PlayerPrefs.GetInt("NO_ADS"));
+        int shown = Game.Output.Length;
+        Game.Do("click Btn_CompVsMe");
+        Game.Run(2);
+        Game.Do("click Btn_Back");
+        Game.Run(1);
+        Game.Do("click ExitPopup/Btn_Yes");
+        Assert.DoesNotContain("[ad]", Game.Output.Substring(shown));
+        Game.Restart();
+        Game.Wait(() => Game.Output.Contains("purchase restore: order GPA.1234-5678 purchased: not paid"));
+    }
+
+    [Fact]
     public void TheHouseAdCountsRoundItsGamesAndThePromotionsCycle()
     {
         Game.Servers();

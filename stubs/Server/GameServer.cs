@@ -90,6 +90,7 @@ public class GameServer
                 reply = new JsonObject { ["data"] = new JsonArray(new JsonObject { ["count"] = playersOnline }) };
                 break;
             case "UpdateInventry.php":
+                if (request["tradeId"] != null) Console.WriteLine("purchase restore: order " + request["tradeId"] + " " + request["status"] + ": not paid");
                 reply = new JsonObject { ["result"] = true, ["status"] = 0 };
                 break;
             case "RegisterUser.php":
