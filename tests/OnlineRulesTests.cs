@@ -53,6 +53,47 @@ public class OnlineRulesTests
         Assert.Equal(0, PlayerPrefs.GetInt("RTM_LOST"));
     }
 
+    /// <summary>The game rolls six and taps its first token; the opponent's "move complete" follows.</summary>
+    static void RollSix(Opponent bob)
+    {
+        Game.Wait(() => Game.Find<Button>("Dice")?.interactable == true);
+        GameController._obj.NEW_DICE_LIST = new List<int> { 6 };
+        Game.Do("click Dice");
+        Game.Wait(() => Engine.FindPath("P1/Token_1_1").GetComponent<CircleCollider2D>().enabled);
+        int moves = bob.Events(3).Count;
+        Game.Do("click P1/Token_1_1");
+        Game.Wait(() => bob.Events(3).Count > moves && GameController._obj.b_RTM_MoveFinished);
+        bob.Raise(6, "1");
+    }
+
+    [Fact]
+    public void ThreeSixesInARowPassTheTurnOnBothSides()
+    {
+        using Opponent bob = OnlineTests.Match();
+        bob.Raise(2, "1");
+        RollSix(bob);
+        RollSix(bob);
+        Game.Wait(() => Game.Find<Button>("Dice")?.interactable == true);
+        GameController._obj.NEW_DICE_LIST = new List<int> { 6 };
+        Game.Do("click Dice");
+        Game.Wait(() => bob.Events(2).Count == 3);
+        Assert.Equal(new[] { "6", "6", "6" }, bob.Events(2));
+        Game.Wait(() => GameController._obj.TurnNumber == 3);
+        for (int six = 1; six <= 3; six++)
+        {
+            int completed = bob.Events(6).Count;
+            bob.Raise(2, "6");
+            if (six == 3) break;
+            Game.Run(1.5f);
+            bob.Raise(3, "0");
+            Game.Wait(() => bob.Events(6).Count > completed);
+            Game.Run(1);
+        }
+        RollSix(bob);
+        Game.Wait(() => Game.Find<Button>("Dice")?.interactable == true);
+        Assert.Equal(1, GameController._obj.TurnNumber);
+    }
+
     [Theory]
     [InlineData(110, 1)]
     [InlineData(109, 0)]
