@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules of an online game: missed turns, skips and the opponent leaving, with the opponent driven by the test.</summary>
+/// <summary>The rules of an online game: missed turns, skips, three sixes and the opponent leaving, with the opponent driven by the test.</summary>
 public class OnlineRulesTests
 {
     static bool Lost(string heart) { return Engine.FindPath(heart).GetComponent<Animator>().GetBool("lost"); }
