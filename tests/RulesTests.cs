@@ -107,4 +107,32 @@ public class RulesTests
         Assert.Equal(1, game.TurnNumber);
         Assert.Empty(Game.Errors);
     }
+
+    [Fact]
+    public void TheComputerMovesItsLastTokenOnTheHomeStretchWhenNoneCanEnterHome()
+    {
+        StartAgainstComputer();
+        for (int token = 0; token < 2; token++)
+        {
+            Roll(1);
+            Roll(6);
+            Roll(5);
+            for (int i = 0; i < 9; i++)
+            {
+                Roll(1);
+                Roll(5);
+            }
+            Roll(1);
+            Roll(4 - token);
+        }
+        Until(() => game.b_canDrawDice);
+        Assert.Equal(54, Token(3, 1).pingCurrentValue);
+        Assert.Equal(53, Token(3, 2).pingCurrentValue);
+        Roll(1);
+        Roll(1);
+        Until(() => game.b_canDrawDice);
+        Assert.Equal(54, Token(3, 2).pingCurrentValue);
+        Assert.Equal(1, game.TurnNumber);
+        Assert.Empty(Game.Errors);
+    }
 }
