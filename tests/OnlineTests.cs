@@ -234,6 +234,8 @@ public class OnlineTests
     [Fact]
     public void TheTableSeatsThePlayersStartsTogetherAndPassesTheDiceRound()
     {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         Game.Start(online: true);
         Game.Do("scene TableArrangement");
         Game.Do("type PlayerNameInput Alice");
@@ -245,7 +247,7 @@ public class OnlineTests
         Game.Wait(() => carol.Id == 2);
         dave.Send(new JsonObject { ["op"] = "joinRandom" });
         Game.Wait(() => dave.Id == 3 && carol.Events(1).Count > 0);
-        double start = double.Parse(carol.Events(1).Last());
+        double start = double.Parse(carol.Events(1).Last(), System.Globalization.CultureInfo.InvariantCulture);
         Assert.InRange(start - PhotonNetwork.time, 5, 10.5);
         Game.Wait(() => Game.Find<Button>("Btn_TableDice").interactable, 12, realTime: true);
         Assert.True(PhotonNetwork.time >= start);
@@ -263,5 +265,19 @@ public class OnlineTests
         dave.Dispose();
         Game.Wait(() => !PhotonNetwork.connected);
         Assert.False(Game.Find<Button>("Seat_1").interactable);
+
+        // a new game of two, in Erin's room: her start time is read, and the turns begin again with her
+        using Opponent erin = new Opponent("Erin", "11.7");
+        erin.Send(new JsonObject { ["op"] = "create", ["max"] = 4 });
+        Game.Wait(() => erin.Id == 1);
+        Game.Do("click Btn_JoinTable");
+        Game.Wait(() => PhotonNetwork.inRoom);
+        erin.Send(new JsonObject { ["op"] = "event", ["code"] = 1, ["content"] = (PhotonNetwork.time + 1).ToString(System.Globalization.CultureInfo.InvariantCulture) });
+        Game.Wait(() => Game.Find<Text>("Seat_4/Text").text == "Erin", 5, realTime: true);
+        Assert.False(Game.Find<Button>("Btn_TableDice").interactable);
+        erin.Rpc("Table", "OnSendDiceValue", 4);
+        Game.Wait(() => Game.Find<Button>("Btn_TableDice").interactable, 4);
+        Assert.Empty(Game.Errors);
+        System.Globalization.CultureInfo.CurrentCulture = culture;
     }
 }

@@ -30,7 +30,7 @@ public class ServerTests : IDisposable
         File.WriteAllText(file, config.ToJsonString());
     }
 
-    static string[] Rows() { return Engine.FindPath("LeaderboardPanel/List").transform.Cast<Transform>().Select(s => s.GetChild(2).GetComponent<Text>().text + " " + s.GetChild(3).GetComponent<Text>().text).ToArray(); }
+    static string[] Rows() { return Engine.FindPath("LeaderboardPanel/List").transform.Cast<Transform>().Where(s => s.gameObject.activeSelf).Select(s => s.GetChild(2).GetComponent<Text>().text + " " + s.GetChild(3).GetComponent<Text>().text).ToArray(); }
 
     [Fact]
     public void AGameAgainstTheComputerSendsItsResultToTheLeaderboard()
@@ -70,6 +70,11 @@ public class ServerTests : IDisposable
         Game.Do("click Btn_AllTime");
         Game.Wait(() => Game.Find<Text>("MyRank/Rank").text == "2");
         Assert.Equal(new[] { "Alice 2", "Bob 1" }, Rows());
+        Game.Do("click Btn_Daily");
+        Assert.Equal(new[] { "Bob 1" }, Rows());
+        Game.Do("click Tabs/Btn_Survival");
+        Game.Wait(() => Rows().Length == 2);
+        Assert.Equal(new[] { "Alice 0", "Bob 0" }, Rows());
         Game.Do("click LeaderboardPanel/Btn_Close");
         Game.Run(1);
         Assert.Equal(1596f, Game.Find<RectTransform>("LeaderboardPanel").anchoredPosition.y);

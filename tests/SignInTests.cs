@@ -48,13 +48,22 @@ public class SignInTests : IDisposable
     {
         Game.Servers();
         Environment.SetEnvironmentVariable("FB_USER", "Dora Explorer");
-        Game.Start(online: true);
+        string data = Game.Start(online: true);
         Game.Do("click Btn_Online");
         Game.Do("click Btn_PlayOnline");
         Game.Do("click Btn_Facebook");
         Game.Wait(() => PhotonNetwork.inRoom);
         Assert.Equal("Dora Explo...", Game.Find<Text>("SearchPlayerScreen/Me/Name").text);
         Assert.Equal(128, Game.Find<Image>("SearchPlayerScreen/Me/Pic").sprite.texture.width);
+
+        // the session has expired by the next start: playing online asks for a sign-in again
+        Game.Do("click SearchPlayerScreen/Btn_Cancel");
+        File.Delete(Path.Combine(data, "facebook_session.txt"));
+        Game.Restart();
+        Game.Do("click Btn_Online");
+        Game.Do("click Btn_PlayOnline");
+        Game.Run(0.5f);
+        Assert.Equal(1f, Game.Find<RectTransform>("LoginWindow").localScale.x);
     }
 
     [Fact]
