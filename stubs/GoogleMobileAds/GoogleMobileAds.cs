@@ -90,6 +90,7 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
         public bool IsLoaded() { return loaded; }
+        public void Destroy() { loaded = false; }
         public void Show()
         {
             if (!loaded) return;
