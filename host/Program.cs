@@ -65,7 +65,7 @@ public static class Program
         {
             case "quit": return -1;
             case "wait":
-                return double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out double s) ? s : 0;
+                return double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out double s) ? Math.Max(s, 0) : 0;
             case "show": Show(rest); break;
             case "scene":
                 Engine.Clear(false);
